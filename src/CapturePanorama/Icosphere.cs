@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace CapturePanorama
@@ -83,9 +84,44 @@ namespace CapturePanorama
             return mesh;
         }
 
+        /// <summary>
+        /// Splits every triangle into four through its edge midpoints, each pushed out to the
+        /// sphere; an edge shared by two triangles gets one shared midpoint.
+        /// </summary>
         static void Refine(Mesh m)
         {
-            throw new Exception("TODO");
+            var vertices = new List<Vector3>(m.vertices);
+            var triangles = m.triangles;
+            var newTriangles = new List<int>();
+            var midpoints = new Dictionary<long, int>();
+            float radius = vertices[0].magnitude;
+            for (var i = 0; i < triangles.Length; i += 3)
+            {
+                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
+                int ab = GetMidpoint(a, b, vertices, midpoints, radius);
+                int bc = GetMidpoint(b, c, vertices, midpoints, radius);
+                int ca = GetMidpoint(c, a, vertices, midpoints, radius);
+                // The three corner triangles and the middle one keep the original winding.
+                newTriangles.AddRange(new[] { a, ab, ca, ab, b, bc, ca, bc, c, ab, bc, ca });
+            }
+
+            m.vertices = vertices.ToArray();
+            m.triangles = newTriangles.ToArray();
+        }
+
+        static int GetMidpoint(int p1, int p2, List<Vector3> vertices, Dictionary<long, int> midpoints, float radius)
+        {
+            // The key orders the two indices so both triangles of an edge find the same point.
+            long key = ((long)Math.Min(p1, p2) << 32) + Math.Max(p1, p2);
+            int index;
+            if (!midpoints.TryGetValue(key, out index))
+            {
+                Vector3 middle = (vertices[p1] + vertices[p2]) / 2f;
+                index = vertices.Count;
+                vertices.Add(middle.normalized * radius);
+                midpoints[key] = index;
+            }
+            return index;
         }
     }
 }
