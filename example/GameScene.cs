@@ -97,7 +97,7 @@ public static class GameScene
         GameObject calibration = Text("Calibration Message", player.transform, 0f, 1.5f, 2.5f, "Look at the button in front of you").gameObject;
 
         // The buttons sit around the head: straight ahead, to the sides, and overhead.
-        var recenter = Button<RecenterButtonBehaviour>("Recenter Button", player.transform, 0f, 1f, 2.5f);
+        var recenter = Button<RecenterButtonBehaviour>("Recenter Button", player.transform, 0f, 0.3f, 2.5f);
         var start = Button<StartButtonBehaviour>("Start Button", player.transform, 1.5f, 1f, 2.5f);
         start.gameObject.AddComponent<LowerWhenDisabledBehaviour>().m_DisplaceBy = new Vector3(0f, -2f, 0f);
         GameObject startPointer = Make("Start Pointer", player.transform, 0.9f, 1f, 2.5f);

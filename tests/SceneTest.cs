@@ -47,3 +47,37 @@ public abstract class SceneTest
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 }
+
+/// <summary>Drives the start program's game scene as the rider would.</summary>
+public abstract class GameTest : SceneTest
+{
+    protected static GameStory Story => GameStory.getGlobalInstance();
+    protected static SnowMobileBehaviour Player => Find<SnowMobileBehaviour>();
+    protected static float Speed => Player.GetComponent<Rigidbody>().velocity.magnitude;
+    protected static string Caption => Find<StroyDialogBehaviour>().m_TextBox.text;
+
+    /// <summary>Lets the first targets spawn, then gazes at the recenter button until it fires.</summary>
+    protected static void Calibrate()
+    {
+        LaunchGame();
+        Run(3.2f);
+        Host.Look(0f, -15f);
+        Run(2.5f);
+        Host.Look(0f, 0f);
+    }
+
+    protected static void Click(float yaw, float pitch)
+    {
+        Host.Look(yaw, pitch);
+        Host.Click();
+        Host.Frame(Step);
+        Host.Look(0f, 0f);
+    }
+
+    protected static void StartDriving() => Click(31f, 0f);
+
+    protected static void Report(GameStory.Goals goal, int times)
+    {
+        for (int i = 0; i < times; i++) Story.ReportTargetDestroyed(goal);
+    }
+}
