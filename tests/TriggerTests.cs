@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -48,7 +49,7 @@ public class TriggerTests : SceneTest
     }
 
     [Fact]
-    public void EnemyTriggerChasesThePlayer()
+    public void EnemyTriggerChasesThePlayerAndEndGoalReloadsTheScene()
     {
         LaunchGame();
         Run(0.1f);
@@ -56,7 +57,12 @@ public class TriggerTests : SceneTest
         Box(enemy, 10f, true);
         enemy.AddComponent<MoveTowardsTrigger>().m_Speed = 2f;
         Run(1f);
-        Vector3 player = Find<SnowMobileBehaviour>().transform.position;
-        Assert.InRange(Vector3.Distance(player, enemy.transform.position), 1.9f, 2.1f);
+        var player = Find<SnowMobileBehaviour>();
+        Assert.InRange(Vector3.Distance(player.transform.position, enemy.transform.position), 1.9f, 2.1f);
+
+        Box(Make("End", 0f, 0.5f, 0f, "EndGoal"), 2f, true);
+        Host.Frame(Step);
+        Assert.NotSame(player, Find<SnowMobileBehaviour>());
+        Assert.False(enemy);
     }
 }
