@@ -16,6 +16,8 @@ public static class Program
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        // The headset's model, if given: "Daydream View" plays as on a Daydream headset.
+        if (args.Length > 0) UnityEngine.XR.XRDevice.model = args[0];
         GameScene.Register();
         Host.Launch(GameScene.Name);
         Host.Frame(Step);
