@@ -81,9 +81,6 @@ namespace UnityEngine
     {
         static HashSet<(int, int)> s_Contacts = new HashSet<(int, int)>();
 
-        static Collider[] LiveColliders() =>
-            Engine.s_Objects.Where(go => go.isInScene && go.activeInHierarchy).SelectMany(go => go.GetComponents<Collider>()).ToArray();
-
         public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray.origin, ray.direction, Mathf.Infinity);
 
         /// <summary>Every collider the ray enters from outside, nearest first, triggers included.</summary>
@@ -91,7 +88,7 @@ namespace UnityEngine
         {
             direction = direction.normalized;
             var hits = new List<RaycastHit>();
-            foreach (Collider collider in LiveColliders())
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
             {
                 var (min, max) = collider.Bounds();
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
@@ -121,11 +118,11 @@ namespace UnityEngine
         /// <summary>Moves awake bodies, then sends the contact messages of overlapping pairs.</summary>
         internal static void Step(float dt)
         {
-            foreach (Rigidbody body in Engine.s_Objects.Where(go => go.isInScene && go.activeInHierarchy).SelectMany(go => go.GetComponents<Rigidbody>()).ToArray())
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (!body.m_Sleeping) body.transform.position += body.velocity * dt;
             }
-            Collider[] colliders = LiveColliders();
+            Collider[] colliders = Object.FindObjectsOfType<Collider>();
             var bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             var bounds = colliders.Select(c => c.Bounds()).ToArray();
             var touching = new HashSet<(int, int)>();
