@@ -51,6 +51,7 @@ public static class GameScene
     {
         var source = Make(name, null).AddComponent<AudioSource>();
         source.clip = AudioClip.Create(clip, 16000, 1, 8000, false);
+        source.loop = true;
         return source;
     }
 

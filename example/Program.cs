@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using StandIn;
 using UnityEngine;
 
@@ -80,6 +81,9 @@ public static class Program
             + " | score " + score.m_ScoreDisplay.text + " | targets left " + score.m_DamageDisplay.text + " | icon " + (icon ? icon.name : "none"));
         if (score.m_EndOfLevelText.gameObject.activeInHierarchy) Console.WriteLine("  " + score.m_EndOfLevelText.text.Replace("\n", " / "));
         Console.WriteLine("  goal " + story.getCurrentGoal());
+        string music = string.Join(", ", new[] { story.m_BackgroundMusic, story.m_MusicForIceCreamTruck }
+            .Where(source => source.isPlaying).Select(source => source.clip.name + " " + source.volume.ToString("0.00")));
+        if (music != "") Console.WriteLine("  music " + music);
         Console.WriteLine("  player at " + player.transform.position + " heading " + player.transform.eulerAngles.y.ToString("0")
             + " speed " + player.GetComponent<Rigidbody>().velocity.magnitude.ToString("0.00"));
         Console.WriteLine("  pointer heading " + pointer.transform.eulerAngles.y.ToString("0"));

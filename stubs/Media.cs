@@ -55,18 +55,47 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         float m_Time, m_PlayStartedAt, m_OneShotUntil = -1f;
-        bool m_Playing;
+        bool m_Playing, m_Awoken;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
+        /// <summary>Plays the clip when the source wakes on an active object and each time it is enabled again.</summary>
+        public bool playOnAwake { get; set; } = true;
+        /// <summary>While looping, time wraps at the clip's length and the source keeps playing.</summary>
+        public bool loop { get; set; }
+
+        public override bool enabled
+        {
+            get => base.enabled;
+            set
+            {
+                if (base.enabled == value) return;
+                base.enabled = value;
+                if (!m_Awoken) return;
+                if (!value) Stop();
+                else if (playOnAwake) Play();
+            }
+        }
+
+        internal void Wake()
+        {
+            if (m_Awoken) return;
+            m_Awoken = true;
+            if (enabled && playOnAwake) Play();
+        }
 
         public float time
         {
-            get => m_Playing && clip != null ? Math.Min(clip.length, m_Time + Time.unscaledTime - m_PlayStartedAt) : m_Time;
+            get
+            {
+                if (!m_Playing || clip == null) return m_Time;
+                float played = m_Time + Time.unscaledTime - m_PlayStartedAt;
+                return loop ? played % clip.length : Math.Min(clip.length, played);
+            }
             set { m_Time = value; m_PlayStartedAt = Time.unscaledTime; }
         }
 
-        public bool isPlaying => enabled && ((m_Playing && clip != null && time < clip.length) || Time.unscaledTime < m_OneShotUntil);
+        public bool isPlaying => enabled && ((m_Playing && clip != null && (loop || time < clip.length)) || Time.unscaledTime < m_OneShotUntil);
 
         public void Play()
         {

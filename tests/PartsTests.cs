@@ -113,7 +113,6 @@ public class PartsTests : SceneTest
             source.gameObject.AddComponent<MusicPlayerBehaviour>();
         });
         var player = Find<MusicPlayerBehaviour>();
-        source.Play();
         Run(2f);
         player.switchMusic(forest);
         Assert.Equal(0f, source.time);

@@ -58,11 +58,13 @@ public class StoryTests : GameTest
         Run(0.7f);
         Assert.Equal("Welcome, driver. This\ncity has far too many old\nhouses.", Caption);
         Assert.Equal(0.1f, music.volume, 1);
+        Assert.True(music.isPlaying);
         Run(1f);
         Assert.Equal("Look where you want to go\nand drive into five old\nhouses. The arrow shows\nthe way.", Caption);
         Run(2.5f);
         Assert.Equal("", Caption);
         Assert.Equal(1f, music.volume, 1);
+        Assert.True(music.isPlaying);
     }
 
     [Fact]
@@ -98,9 +100,9 @@ public class StoryTests : GameTest
         Run(2f);
         Report(Goals.DestroyingTaxis, 5);
         Run(3f);
-        Assert.True(Story.m_MusicForIceCreamTruck.enabled);
+        Assert.True(Story.m_MusicForIceCreamTruck.isPlaying);
         Report(Goals.DestroyIceCreamTrucks, 5);
-        Assert.False(Story.m_MusicForIceCreamTruck.enabled);
+        Assert.False(Story.m_MusicForIceCreamTruck.isPlaying);
 
         GameObject panel = Find<ScoreBehaviour>().m_EndOfLevelText.gameObject;
         Click(-31f, 0f);
