@@ -51,11 +51,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plays a clip for its length in unscaled time.</summary>
+    /// <summary>Plays a clip for its length, or round and round while looping, in unscaled time.</summary>
     public class AudioSource : Behaviour
     {
         float m_Time, m_PlayStartedAt, m_OneShotUntil = -1f;
-        bool m_Playing, m_Awoken;
+        bool m_Playing;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -77,10 +77,8 @@ namespace UnityEngine
             }
         }
 
-        internal void Wake()
+        internal override void Wake()
         {
-            if (m_Awoken) return;
-            m_Awoken = true;
             if (enabled && playOnAwake) Play();
         }
 

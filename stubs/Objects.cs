@@ -172,7 +172,12 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
+        internal bool m_Awoken;
+
         public virtual bool enabled { get; set; } = true;
+
+        /// <summary>Once, when the engine first finds it on an active scene object.</summary>
+        internal virtual void Wake() { }
     }
 
     public class Coroutine
@@ -190,7 +195,13 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool m_Awoken, m_Started;
+        internal bool m_Started;
+
+        internal override void Wake()
+        {
+            Engine.Send(this, "Awake");
+            if (enabled) Engine.Send(this, "OnEnable");
+        }
 
         public static void print(object message) => Debug.Log(message);
 
