@@ -169,6 +169,7 @@ public static class GameScene
         {
             var spawner = Make("Spawner " + names[i], tile.transform, spots[i].x, spots[i].y, spots[i].z).AddComponent<EntitySpawnerBehaviour>();
             spawner.m_PrefabToSpawn = Target(names[i], goals[i]);
+            spawner.m_SleepPhysicsOnStart = true;
             spawner.m_SpawnOnlyForTheseGoals = i == 0 ? new GameStory.Goals[0] : new[] { goals[i] };
         }
         var generator = Make("Level Generator", null).AddComponent<LevelGeneratorBehaviour>();

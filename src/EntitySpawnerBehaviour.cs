@@ -34,12 +34,11 @@ public class EntitySpawnerBehaviour : MonoBehaviour
 
     private void doSpawn()
     {
-        m_SleepPhysicsOnStart = true;
         m_Spawned = createOrRecycleInstance(m_PrefabToSpawn);
         // Kept inactive while it is reparented and moved, and activated only once it is in its
         // final place.
         m_Spawned.SetActive(false);
-        Rigidbody[] rigidbodies = m_Spawned.GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] rigidbodies = m_Spawned.GetComponentsInChildren<Rigidbody>(true);
         m_Spawned.transform.parent = gameObject.transform;
         m_Spawned.transform.localPosition = new Vector3(0, 0, 0);
         // Raises the spawner by 0.005 on every spawn, which nudges the object off the ground.

@@ -36,8 +36,8 @@ public class RecenterButtonBehaviour : GazeMenuButton
     IEnumerator delayedDaydreamActivation()
     {
         Debug.Log("Waiting for princess to be rescued...");
-        // Uses scaled time, so it waits for three seconds of game time.
-        yield return new WaitUntil(() => Time.time > 3f);
+        // Uses scaled time since the scene loaded, so it waits for three seconds of game time.
+        yield return new WaitUntil(() => Time.timeSinceLevelLoad > 3f);
         firstActivation();
         // The calibration message is already hidden by now, so this only recenters and flashes.
         this.onMenuButtonActivated();

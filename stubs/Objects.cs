@@ -121,20 +121,20 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
 
-        /// <summary>This object and its descendants, skipping inactive ones.</summary>
-        public T[] GetComponentsInChildren<T>()
+        /// <summary>This object and its descendants, skipping inactive ones unless asked to include them.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            if (activeInHierarchy) Collect(found);
+            if (includeInactive || activeInHierarchy) Collect(found, includeInactive);
             return found.ToArray();
         }
 
-        void Collect<T>(List<T> found)
+        void Collect<T>(List<T> found, bool includeInactive)
         {
             found.AddRange(m_Components.OfType<T>());
             foreach (Transform child in transform.m_Children.ToArray())
             {
-                if (child.gameObject.m_Active) child.gameObject.Collect(found);
+                if (includeInactive || child.gameObject.m_Active) child.gameObject.Collect(found, includeInactive);
             }
         }
 

@@ -9,11 +9,13 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
+        public static float timeSinceLevelLoad => time - s_LevelLoadedAt;
         public static float deltaTime { get; private set; }
         public static float smoothDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
+        internal static float s_LevelLoadedAt;
 
         internal static void Advance(float step)
         {
