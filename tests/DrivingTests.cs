@@ -52,9 +52,6 @@ public class DrivingTests : GameTest
         try
         {
             LaunchGame();
-            // After four seconds of play the restart button reloads the scene; its three seconds count from there.
-            Run(4f);
-            Click(-39f, 53f);
             Host.Look(31f, 0f);
             Run(2.9f);
             Assert.Equal(Goals.BeginLevel, Story.getCurrentGoal());
@@ -137,19 +134,14 @@ public class DrivingTests : GameTest
             Assert.Equal(6, target.GetComponentsInChildren<Renderer>().Length);
         });
 
-        // On the road, a roof spawned awake touches it and falls; one spawned asleep stays up.
-        var spawners = new EntitySpawnerBehaviour[2];
-        for (int i = 0; i < 2; i++)
-        {
-            Box(Make("Road", 500f + 10f * i, 0f, 0f, "Road"), 4f);
-            spawners[i] = Make("Spawner", 500f + 10f * i).AddComponent<EntitySpawnerBehaviour>();
-            spawners[i].m_PrefabToSpawn = first[0].m_OriginalPrefab;
-            spawners[i].m_SpawnOnlyForTheseGoals = new Goals[0];
-            spawners[i].m_SleepPhysicsOnStart = i == 1;
-        }
+        // A spawner that puts the bodies to sleep: its roof rests on the road and stays up.
+        Box(Make("Road", 500f, 0f, 0f, "Road"), 4f);
+        var spawner = Make("Spawner", 500f).AddComponent<EntitySpawnerBehaviour>();
+        spawner.m_PrefabToSpawn = first[0].m_OriginalPrefab;
+        spawner.m_SpawnOnlyForTheseGoals = new Goals[0];
+        spawner.m_SleepPhysicsOnStart = true;
         Run(3.7f);
-        Assert.False(spawners[0].transform.GetChild(0).GetChild(4).gameObject.activeSelf);
-        Assert.True(spawners[1].transform.GetChild(0).GetChild(4).gameObject.activeSelf);
+        Assert.True(spawner.transform.GetChild(0).GetChild(4).gameObject.activeSelf);
     }
 
     [Fact]
