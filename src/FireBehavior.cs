@@ -11,7 +11,7 @@ public class FireBehavior : MonoBehaviour
     /// <summary>
     /// Starts at the lowest float so progress is negative and nothing burns until StartAFire.
     /// </summary>
-    private float fireUntil = -3.4028235E+38f;
+    private float fireUntil = float.MinValue;
     private float fireDuration = 2.0f;
 
     void Start()
