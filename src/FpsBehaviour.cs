@@ -12,6 +12,6 @@ public class FpsBehaviour : MonoBehaviour
     void Update()
     {
         // Whole frames per second, truncated: a smoothed 0.016 s frame gives 625 / 10 = 62.
-        m_TextMesh.text = string.Empty + (int)(10f / Time.smoothDeltaTime) / 10 + " FPS";
+        m_TextMesh.text = (int)(10f / Time.smoothDeltaTime) / 10 + " FPS";
     }
 }

@@ -28,7 +28,7 @@ public class LevelGeneratorBehaviour : MonoBehaviour
         bool isNewTileGenerated = false;
         Vector3 meCenter = m_player.transform.position;
         // With 4 tiles of 24, the map reaches 48 units each side of the player.
-        Vector3 mapRange = (float)m_MapSize * roadTileSize / 2;
+        Vector3 mapRange = m_MapSize * roadTileSize / 2;
 
         Vector3 lowCorner = meCenter - mapRange;
         // Casting to int truncates toward zero, so at negative coordinates the grid lands one tile

@@ -28,14 +28,14 @@ public class ScoreBehaviour : MonoBehaviour
         {
             m_Score += ammount;
             int intScore = (int)m_Score;
-            m_ScoreDisplay.text = string.Empty + intScore + "$";
+            m_ScoreDisplay.text = intScore + "$";
         }
     }
 
     public void reportTargetsLeft(int targetsLeft)
     {
 
-        m_DamageDisplay.text = string.Empty + targetsLeft;
+        m_DamageDisplay.text = targetsLeft.ToString();
         // The stats panel lowers once no targets are left.
         m_StatsDisplay.SetIsLowered(targetsLeft <= 0);
     }
