@@ -49,7 +49,7 @@ public class MoveThroughTargetList : SphereOfInfluenceController, ITriggerable
                 // target.
                 if (targetPosition != transform.position)
                 {
-                    Quaternion rotationB = UnityEngine.Quaternion.LookRotation(targetPosition - transform.position);
+                    Quaternion rotationB = Quaternion.LookRotation(targetPosition - transform.position);
                     transform.rotation = Quaternion.Lerp(transform.rotation, rotationB, Time.deltaTime * m_turningSpeed);
                 }
                 // True only on the frame the clamped step reached the target, which advances to

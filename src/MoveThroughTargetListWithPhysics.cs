@@ -54,7 +54,7 @@ public class MoveThroughTargetListWithPhysics : SphereOfInfluenceController, ITr
                 }
                 if (targetPosition != transform.position)
                 {
-                    Quaternion rotationB = UnityEngine.Quaternion.LookRotation(targetPosition - transform.position);
+                    Quaternion rotationB = Quaternion.LookRotation(targetPosition - transform.position);
                     transform.rotation = Quaternion.Lerp(transform.rotation, rotationB, Time.deltaTime * m_turningSpeed);
                 }
                 Debug.DrawRay(transform.position, distanceToTarget, Color.yellow);

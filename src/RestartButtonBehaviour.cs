@@ -7,6 +7,6 @@ public class RestartButtonBehaviour : GazeMenuButton
     {
         // Reloads the active scene by name, discarding all runtime state; the scene must be in the
         // build settings.
-        UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }
