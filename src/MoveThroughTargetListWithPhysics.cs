@@ -41,7 +41,6 @@ public class MoveThroughTargetListWithPhysics : SphereOfInfluenceController, ITr
             if (Application.isPlaying)
             {
                 var targetPosition = m_Targets[currentTargetIndex].transform.position;
-                float distanceToMove = m_Speed * Time.deltaTime;
                 Vector3 distanceToTarget = (targetPosition - transform.position);
                 // Only the horizontal direction is used, so height differences neither count
                 // toward arrival nor push up or down.

@@ -23,17 +23,13 @@ public class OverheadMenuBehaviour : GazeActivatedAbstractBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float menuOientationX = transform.localRotation.x;
 		float menuOientationY = m_ParentCamera.transform.localRotation.y;
-		float menuOrzZ = transform.localRotation.z;
 		Vector3 cameraOrr =m_ParentCamera.transform.forward;
 		Vector3 cameraOmitYOrr = new Vector3(cameraOrr.x, 0, cameraOrr.z);
 
 		// Below the visibility angle the menu yaws to face the camera's horizontal view; looking
 		// steeply up it stops following so it can be aimed at.
 		if (cameraOrr.y < MenuVisbilityAngle) {
-			Quaternion newOrientation = transform.localRotation;
-			newOrientation.y = menuOientationY;
 			transform.LookAt (transform.position + cameraOmitYOrr);
 		}
 

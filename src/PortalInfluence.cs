@@ -30,7 +30,6 @@ public class PortalInfluence : MonoBehaviour {
 
         foreach (var influencable in eligibleForEnablingObjects)
         {
-            float distance = (influencable.transform.position - transform.position).magnitude;
             if (isInfluenced(influencable.transform.position))
             {
                 influencable.reEnableBehaviours();

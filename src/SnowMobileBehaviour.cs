@@ -191,7 +191,6 @@ public class SnowMobileBehaviour : MonoBehaviour
 
 	public void ViewerOrientation(Quaternion orientation)
     {
-        Vector3 up = orientation * Vector3.up;
         Vector3 forward = orientation * Vector3.forward;
         // Alternative steering from a given orientation; not called by Update.
         m_PullRotation = Mathf.Sign(-forward.x) * Mathf.Pow(Mathf.Abs(forward.x), 2) * 120;
@@ -281,7 +280,6 @@ public class SnowMobileBehaviour : MonoBehaviour
         flashAColorOnTheScreen(1, Color.blue);
         m_SoundEffects.playSound(m_SoundEffects.m_PortalSound);
 
-        var newPortalOrentation = selectedPortalSpout.transform.rotation;
         m_GameStory.startStory(2);
     }
 
