@@ -41,14 +41,14 @@ public class FireBehavior : MonoBehaviour
 
             // Stars grow from 0.1 to 0.3 as the fire burns out.
             float scale = .1f + .2f * invProg;
-            Vector3 original_scale = new Vector3(scale, scale, scale);
+            Vector3 starScale = new Vector3(scale, scale, scale);
 
             foreach (Renderer star in m_Stars)
             { 
                 star.enabled = true;
                 // progress^10 drops fast: at 0.9 the height is already about 0.35.
                 star.transform.localPosition = new Vector3(0f, 1f * Mathf.Pow(progress, 10f), star.transform.localPosition.z);
-                star.transform.localScale = original_scale;
+                star.transform.localScale = starScale;
                 star.transform.Rotate(0, 0, Time.deltaTime * -180f);
             }
         }

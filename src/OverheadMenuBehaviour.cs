@@ -23,7 +23,7 @@ public class OverheadMenuBehaviour : GazeActivatedAbstractBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float menuOientationY = m_ParentCamera.transform.localRotation.y;
+		float cameraOrientationY = m_ParentCamera.transform.localRotation.y;
 		Vector3 cameraOrr =m_ParentCamera.transform.forward;
 		Vector3 cameraOmitYOrr = new Vector3(cameraOrr.x, 0, cameraOrr.z);
 
@@ -38,8 +38,8 @@ public class OverheadMenuBehaviour : GazeActivatedAbstractBehaviour {
 		float transparency = 2* (-0.7f + cameraOrr.y / MenuVisbilityAngle);
 		// Turning the head far sideways also shows it. This reads the raw quaternion y, not an
 		// angle in radians.
-		if (Mathf.Abs(menuOientationY) > Mathf.PI / 4) {
-			transparency += (Mathf.Abs (menuOientationY) - Mathf.PI / 4) * 20;
+		if (Mathf.Abs(cameraOrientationY) > Mathf.PI / 4) {
+			transparency += (Mathf.Abs (cameraOrientationY) - Mathf.PI / 4) * 20;
 		}
 
         transparency = Mathf.Max (0, Mathf.Min (1, transparency));

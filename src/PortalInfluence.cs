@@ -48,9 +48,9 @@ public class PortalInfluence : MonoBehaviour {
 
     public void disableAllObjectsInfluencedByThePortal()
     {
-        SphereOfInfluenceController[] eligibleForEnablingObjects = GameObject.FindObjectsOfType<SphereOfInfluenceController>();
+        SphereOfInfluenceController[] eligibleForDisablingObjects = GameObject.FindObjectsOfType<SphereOfInfluenceController>();
 
-        foreach (var influencable in eligibleForEnablingObjects)
+        foreach (var influencable in eligibleForDisablingObjects)
         {
             if (isInfluenced(influencable.transform.position))
             {

@@ -16,8 +16,8 @@ public class PulsatingBehaviour : MonoBehaviour
     {
         // |sin|^8 stays near zero with short peaks every π/4 seconds, growing the scale by at most
         // 5%.
-        float speedUp = 1f + Mathf.Pow(Mathf.Abs(Mathf.Sin(Time.time * 4f)), 8f) * .05f;
-        transform.localScale = m_InitialScale * speedUp;
+        float pulseScale = 1f + Mathf.Pow(Mathf.Abs(Mathf.Sin(Time.time * 4f)), 8f) * .05f;
+        transform.localScale = m_InitialScale * pulseScale;
     }
 
     /// <summary>

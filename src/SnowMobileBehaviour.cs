@@ -18,7 +18,7 @@ public class SnowMobileBehaviour : MonoBehaviour
 	private float m_ActualRotation = 0;
 	private float m_ActualRotationX = 0;
 	private Vector3 m_Speed = new Vector3(0,0,0);
-	private Texture2D m_BlueFlash;
+	private Texture2D m_FlashTexture;
 	public StartButtonBehaviour m_StartButton;
     public ClockBehaviour m_Clock;
     public SoundEffectsBehaviour m_SoundEffects;
@@ -71,9 +71,9 @@ public class SnowMobileBehaviour : MonoBehaviour
 		// Needs at least one object tagged "Bike"; throws otherwise.
 		bike = GameObject.FindGameObjectsWithTag ("Bike") [0];
 		m_RigiBody = GetComponent<Rigidbody>();
-		m_BlueFlash = new Texture2D(1, 1);
-		m_BlueFlash.SetPixel(0, 0, Color.blue);
-		m_BlueFlash.Apply();
+		m_FlashTexture = new Texture2D(1, 1);
+		m_FlashTexture.SetPixel(0, 0, Color.blue);
+		m_FlashTexture.Apply();
 		m_SkidUntil = new GameTimer(0, false);
 		m_FlashTimer = new GameTimer(0, false);
 		m_SpeedBoost = new GameTimer(0, false);
@@ -152,7 +152,7 @@ public class SnowMobileBehaviour : MonoBehaviour
 
 		// Zero speed means paused; a running game takes speed from the terrain every frame.
 		if (m_Speed.sqrMagnitude >  0.00001) {
-			m_Speed = new Vector3(0, 0, getDrivingTerrainType());
+			m_Speed = new Vector3(0, 0, getDrivingTerrainSpeed());
 		}
 
 		Accelerate(m_Speed.magnitude * transform.forward * 4000 * Time.deltaTime);
@@ -196,7 +196,7 @@ public class SnowMobileBehaviour : MonoBehaviour
         m_PullRotation = Mathf.Sign(-forward.x) * Mathf.Pow(Mathf.Abs(forward.x), 2) * 120;
     }
 
-	public float getDrivingTerrainType() {
+	public float getDrivingTerrainSpeed() {
 		float rayLengh = 2.0f;
 		// Casts 2 units down from 1 above the vehicle, so ground up to 1 below it counts.
 		RaycastHit[] hits = Physics.RaycastAll (transform.position + Vector3.up, Vector3.down, rayLengh);
@@ -299,9 +299,9 @@ public class SnowMobileBehaviour : MonoBehaviour
 			var c = 1 * m_FlashColor;
 			c.a = 0;
 			c = m_FlashColor * f + c * (1-f);
-			m_BlueFlash.SetPixel(0, 0, c);
-			m_BlueFlash.Apply();
-			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_BlueFlash);
+			m_FlashTexture.SetPixel(0, 0, c);
+			m_FlashTexture.Apply();
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), m_FlashTexture);
 		}
 	}
 }
