@@ -2,13 +2,12 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
+/// <summary>
+/// Like MoveThroughTargetList but pushes a Rigidbody with forces instead of moving the transform.
+/// </summary>
 [ExecuteInEditMode]
 public class MoveThroughTargetListWithPhysics : SphereOfInfluenceController, ITriggerable
 {
-    /// <summary>
-    /// Like MoveThroughTargetList but pushes a Rigidbody with forces instead of moving the
-    /// transform.
-    /// </summary>
     public float m_RandomSpeedVariation;
     private int currentTargetIndex = 0;
     public List<GameObject> m_Targets = new List<GameObject>();
