@@ -6,7 +6,7 @@ using UnityEngine.XR;
 using Xunit;
 using Goals = GameStory.Goals;
 
-/// <summary>Jobs 9 to 17 through the start program's scene: gaze, buttons, driving, tiles, targets and HUD.</summary>
+/// <summary>Through the start program's scene: gaze, buttons, driving, tiles, targets and HUD.</summary>
 public class DrivingTests : GameTest
 {
     static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();

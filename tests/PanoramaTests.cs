@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 32 and 33: the capture panorama's sphere mesh and fade quad.</summary>
+/// <summary>The capture panorama's sphere mesh and fade quad.</summary>
 public class PanoramaTests : SceneTest
 {
     [Theory]

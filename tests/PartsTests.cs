@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 26 to 31 in small scenes built with the stand-in and the game's own classes.</summary>
+/// <summary>Parts in small scenes built with the stand-in and the game's own classes.</summary>
 public class PartsTests : SceneTest
 {
     static T Part<T>(string name, float x = 0f, float y = 0f, float z = 0f) where T : Component => Make(name, x, y, z).AddComponent<T>();

@@ -2,7 +2,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 18 to 24: pickups and pads placed on the vehicle in the start program's scene.</summary>
+/// <summary>Pickups and pads placed on the vehicle in the start program's scene.</summary>
 public class PickupTests : GameTest
 {
     static GameObject Pickup(string tag, float size = 2f)

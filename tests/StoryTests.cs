@@ -6,7 +6,7 @@ using UnityEngine.XR;
 using Xunit;
 using Goals = GameStory.Goals;
 
-/// <summary>Jobs 1 to 8 through the start program's scene: calibration, story, dialog, levels, keys and menus.</summary>
+/// <summary>Through the start program's scene: calibration, story, dialog, levels, keys and menus.</summary>
 public class StoryTests : GameTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 25 (ColliderTrigger and what it sets off) and the enemy trigger of job 22.</summary>
+/// <summary>ColliderTrigger and what it sets off, and the enemy trigger.</summary>
 public class TriggerTests : SceneTest
 {
     [Fact]
