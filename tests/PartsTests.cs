@@ -168,10 +168,11 @@ public class PartsTests : SceneTest
         GameObject house = null, choice = null;
         Transform scaled = null, turned = null;
         Animator animator = null;
+        string[] types = { "base", "door", "fence", "garage", "windowsa", "windowsb" };
         Launch(() =>
         {
             house = Part<HouseRandomizer>("House").gameObject;
-            foreach (string type in new[] { "base", "door", "fence", "garage", "windowsa", "windowsb" })
+            foreach (string type in types)
             {
                 for (int i = 0; i < 3; i++) Make(type + i, parent: house);
             }
@@ -186,7 +187,7 @@ public class PartsTests : SceneTest
             animator.gameObject.AddComponent<AnimationDesync>();
         });
         Host.Frame(Step);
-        foreach (string type in new[] { "base", "door", "fence", "garage", "windowsa", "windowsb" })
+        foreach (string type in types)
         {
             Assert.Single(Enumerable.Range(0, 18).Select(i => house.transform.GetChild(i).gameObject), go => go.name.StartsWith(type) && go.activeSelf);
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.XR;
 using Xunit;
 
-/// <summary>Rules and branches the jobs rest on.</summary>
+/// <summary>Rules and branches the game rests on.</summary>
 public class RulesTests : GameTest
 {
     [Theory]

@@ -73,6 +73,7 @@ public class StoryTests : GameTest
         Calibrate();
         Goals[] goals = { Goals.DestroyingHouses, Goals.DestroyingCars, Goals.DestroyColdHouses, Goals.DestroyComputerStores, Goals.DestroyingTaxis, Goals.DestroyIceCreamTrucks };
         string[] icons = { "house", "car", "cold house", "computer store", "taxi", "ice cream truck" };
+        string[] dialogs = { "intro", "cars", "cold", "computer_stores", "taxis", "icecream" };
         var score = Find<ScoreBehaviour>();
         for (int i = 0; i < goals.Length; i++)
         {
@@ -84,7 +85,7 @@ public class StoryTests : GameTest
             Report(goals[i], 1);
             Host.Frame(Step);
             Assert.Equal("4", score.m_DamageDisplay.text);
-            Assert.Equal(File.ReadAllText($"Resources/level{i / 2 + 1}/{(i % 2 == 0 ? new[] { "intro", "cold", "taxis" }[i / 2] : new[] { "cars", "computer_stores", "icecream" }[i / 2])}-chatter1-0.txt"), Caption.Replace("\n", " "));
+            Assert.Equal(File.ReadAllText($"Resources/level{i / 2 + 1}/{dialogs[i]}-chatter1-0.txt"), Caption.Replace("\n", " "));
             Report(goals[i], 4);
         }
         Assert.Equal("Level Complete:\nCollateral Damage: $0", score.m_EndOfLevelText.text);
